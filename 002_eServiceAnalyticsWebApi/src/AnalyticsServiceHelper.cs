@@ -6,13 +6,14 @@ using Newtonsoft.Json;
 using eTools.Data.Entities;
 using eTools.Common.Entities;
 using eTools.Helper.BusinessLogic;
+using etools.Common.Data;
 
 namespace eServiceAnalytics.WebApi
 {
     public class AnalyticsServiceHelper
     {
 
-        private string Analyticservice = string.Empty;
+        private string Analyticservice = ProductConfig.ApiRootService;
 
         public List<JobStatus> AddJobStatus(List<JobStatus> joblist)
         {

@@ -3,8 +3,6 @@ using etools.Common.Data;
 using eTools.Data.Entities;
 using eTools.Common.Entities;
 using eTools.Helper.BusinessLogic;
-using eTools.Helper.Data;
-using eTools.Helper.Entities;
 using eTools.eInspection.BusinessLogic;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Cors.Infrastructure;

@@ -3,8 +3,6 @@ using eTools.Common.Data;
 using etools.Common.Data;
 using eTools.Data.Entities;
 using eTools.Helper.BusinessLogic;
-using eTools.Helper.Data;
-using eTools.Helper.Entities;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Cors.Infrastructure;
 using Microsoft.AspNetCore.Http;

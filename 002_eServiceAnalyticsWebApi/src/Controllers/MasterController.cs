@@ -4,8 +4,6 @@ using etools.Common.Data;
 using eTools.Common.Entities;
 using eTools.Data.Entities;
 using eTools.Helper.BusinessLogic;
-using eTools.Helper.Data;
-using eTools.Helper.Entities;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Cors.Infrastructure;
 using Microsoft.AspNetCore.Http;
