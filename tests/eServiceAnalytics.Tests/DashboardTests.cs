@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Text;
+using eServiceAnalytics.Web.Helper;
 using eTools.Common.Data;
 using eTools.Common.Entities;
 using eTools.Data.Entities;
@@ -90,7 +91,7 @@ namespace eServiceAnalytics.Tests
             {
                 var technicianList = Information(technicians, jobid);
                 Assert.Equal("Fabrikam", (string)technicianList["customer"]);
-                Assert.Equal("2nd Dec 2026 09:30 AM", (string)technicianList["techStateModelList"][0]["startedTime"]);
+                Assert.Equal(DateFormating.ddMMMyyyyhhmmttformat(new DateTime(2026, 12, 2, 9, 30, 0)), (string)technicianList["techStateModelList"][0]["startedTime"]);
             }
             var transactionList = Information(transactions, "5");
             Assert.Equal("Work Order", (string)transactionList[1]["transactionName"]);
