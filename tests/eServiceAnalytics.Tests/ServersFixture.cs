@@ -2,11 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
-using System.Net.Http;
 using System.Net.Sockets;
-using System.Text;
 using etools.Common.Data;
 using eTools.Common.Entities;
+using eTools.Common.Utilities;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.Extensions.Configuration;
@@ -25,7 +24,6 @@ namespace eServiceAnalytics.Tests
         public string ApiRoot { get; }
         public WebApplicationFactory<WebApi.Program> Api { get; }
         public WebApplicationFactory<Web.Program> Web { get; }
-        public HttpClient ApiClient { get; } = new HttpClient();
         private readonly string _database = Path.Combine(Path.GetTempPath(), "eServiceAnalytics-tests-" + Guid.NewGuid() + ".db");
 
         public ServersFixture()
@@ -52,9 +50,9 @@ namespace eServiceAnalytics.Tests
 
         public T Post<T>(string route, object body)
         {
-            var response = ApiClient.PostAsync(ApiRoot + route, new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json")).Result;
-            response.EnsureSuccessStatusCode();
-            return JsonConvert.DeserializeObject<T>(response.Content.ReadAsStringAsync().Result);
+            string response = RestClient.MakeRequest(JSONHelper.JsonSerializer(body), ApiRoot + route, true);
+            Assert.NotEqual("", response);
+            return JsonConvert.DeserializeObject<T>(response);
         }
 
         public void Dispose()
