@@ -50,11 +50,13 @@ namespace eServiceAnalytics.Tests
             PostRun(4, "first technician run");
             PostRun(4, "latest technician run");
             var service = PostRun(2, "service run");
+            _servers.Post<List<JobStatus>>("JobStatus/Add", new[] { new JobStatus { JobID = 3, ProductID = 1, Customer = "Northwind", Environment = "Production", ExcecutionDateTime = DateTime.UtcNow, IsJobCompleted = true, AdditionalInfo = "run of a customer off the dashboard" } });
 
             string page = _dashboard.GetStringAsync("/").Result;
             Assert.Contains("Technician State", page);
             Assert.Contains("latest technician run", page);
             Assert.DoesNotContain("first technician run", page);
+            Assert.Contains("run of a customer off the dashboard", page);
             Assert.Contains("/APIAvailibilityManagment?custId=Fabrikam&amp;envId=Production&amp;product=2", page);
             Assert.Contains("fetch(\"" + _servers.ApiRoot + "\"", _dashboard.GetStringAsync("/APIAvailibilityManagment?custId=Fabrikam&envId=Production&product=2").Result);
 
@@ -112,6 +114,9 @@ namespace eServiceAnalytics.Tests
 
             var deletion = new { customer = "Fabrikam", environment = "Production", fileDeletionList = new[] { new { folderPath = "/archive", fileCount = 12 } } };
             Assert.Contains("<td>/archive</td><td>12</td>", PostData("/Deletion/Index", deletion));
+
+            var details = new FormUrlEncodedContent(new Dictionary<string, string> { ["JobId"] = "4", ["detailsdata[0].Technician"] = "Bo" });
+            Assert.Contains("<td>Bo</td>", _dashboard.PostAsync("/JobManagment/Details", details).Result.EnsureSuccessStatusCode().Content.ReadAsStringAsync().Result);
         }
     }
 }

@@ -257,7 +257,7 @@ namespace eServiceAnalytics.Web.Controllers
             if (JobId == "4")
             {
                 var testData = detailsdata;
-                return RedirectToAction("Index", "Technician", new { detailsdata });
+                return View("~/Views/Technician/Index.cshtml", new GridModelOperation().setTechnicianGridModel(testData, null, null));
             }
             else if (JobId == "5")
             {

@@ -62,7 +62,9 @@ namespace eServiceAnalytics.Web.Models
                 jobmodel.JobName = jobproduct.Name;
                 if(jobproduct.isWorking && jobproduct.ShowOnDashBoard)
                 {                    
-                    Mlist[Mlist.FindIndex(x => x.Text.ToLower() == jobstatus.Customer.ToLower())].Count = Mlist.FirstOrDefault(x => x.Text.ToLower() == jobstatus.Customer.ToLower()).Count + 1;
+                    var customerbuffer = Mlist.FirstOrDefault(x => x.Text.ToLower() == jobstatus.Customer.ToLower());
+                    if (customerbuffer != null)
+                        customerbuffer.Count = customerbuffer.Count + 1;
                     if (jobstatus.JobID == 2)
                         jobmodel.isjobforservice = true;
                     jobmodel.jobstatusID = jobstatus.JobStatusID;
