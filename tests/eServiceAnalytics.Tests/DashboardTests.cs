@@ -25,9 +25,9 @@ namespace eServiceAnalytics.Tests
             _dashboard = servers.Web.CreateClient();
         }
 
-        private JobStatus PostRun(int jobID, string additionalInfo)
+        private JobStatus PostRun(int jobID, string additionalInfo, string customer = "Fabrikam")
         {
-            var run = new JobStatus { JobID = jobID, ProductID = 2, Customer = "Fabrikam", Environment = "Production", ExcecutionDateTime = DateTime.UtcNow, IsJobCompleted = true, AdditionalInfo = additionalInfo };
+            var run = new JobStatus { JobID = jobID, ProductID = 2, Customer = customer, Environment = "Production", ExcecutionDateTime = DateTime.UtcNow, IsJobCompleted = true, AdditionalInfo = additionalInfo };
             return _servers.Post<List<JobStatus>>("JobStatus/Add", new[] { run })[0];
         }
 
@@ -50,7 +50,7 @@ namespace eServiceAnalytics.Tests
             PostRun(4, "first technician run");
             PostRun(4, "latest technician run");
             var service = PostRun(2, "service run");
-            _servers.Post<List<JobStatus>>("JobStatus/Add", new[] { new JobStatus { JobID = 3, ProductID = 1, Customer = "Northwind", Environment = "Production", ExcecutionDateTime = DateTime.UtcNow, IsJobCompleted = true, AdditionalInfo = "run of a customer off the dashboard" } });
+            PostRun(3, "run of a customer off the dashboard", "Northwind");
 
             string page = _dashboard.GetStringAsync("/").Result;
             Assert.Contains("Technician State", page);
