@@ -24,12 +24,12 @@ namespace eServiceAnalytics.Web.Models
     /// <summary>
     /// A job name with the tiles of its runs.
     /// </summary>
-    public class d<TKey, TValue>
+    public class JobGroup<TKey, TValue>
     {
         public TKey jobname { get; set; }
         public TValue jobmodellist { get; set; }
 
-        public d(TKey key, TValue value)
+        public JobGroup(TKey key, TValue value)
         {
             jobname = key;
             jobmodellist = value;

@@ -90,7 +90,7 @@ namespace eServiceAnalytics.Web.Models
                 Text = x.Text,
                 Selected = x.Selected
             }).ToList();
-            var gruping = list.GroupBy(x => x.JobName).Select(group => new d<string, List<JobProductViewModel>>(group.Key, group.ToList())).ToList();
+            var gruping = list.GroupBy(x => x.JobName).Select(group => new JobGroup<string, List<JobProductViewModel>>(group.Key, group.ToList())).ToList();
             jobgrp = new Dictionary<string, List<JobProductViewModel>>();
             servicegrp = new Dictionary<string, List<JobProductViewModel>>();
             foreach (var item in gruping)
