@@ -33,7 +33,6 @@ namespace eServiceAnalytics.Web.Controllers
             LogHandler.filename = "DeletionMVC_" + DateTime.Now.ToString("MM-dd-yyyy") + ".txt";
             LogHandler.enablelogging = LogConfig.EnabledLogging;
             LogHandler.EventLogger = LogConfig.Eventloger;
-            HttpContext httpContext = contextAccessor.HttpContext;
         }
         public IActionResult Index(string data, string Id, string JobId, string customer, string environment,string ProductId)
         {

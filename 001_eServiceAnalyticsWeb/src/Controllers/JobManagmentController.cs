@@ -252,12 +252,9 @@ namespace eServiceAnalytics.Web.Controllers
         [HttpPost]
         public ActionResult Details(string JobId, List<TechnicianStateDetails> detailsdata)
         {
-            Type tt = detailsdata.GetType();
-
             if (JobId == "4")
             {
-                var testData = detailsdata;
-                return View("~/Views/Technician/Index.cshtml", new GridModelOperation().setTechnicianGridModel(testData, null, null));
+                return View("~/Views/Technician/Index.cshtml", new GridModelOperation().setTechnicianGridModel(detailsdata, null, null));
             }
             else if (JobId == "5")
             {

@@ -41,7 +41,6 @@ namespace eServiceAnalytics.Web.Controllers
             LogHandler.filename = "TechnicianMVC_" + DateTime.Now.ToString("MM-dd-yyyy") + ".txt";
             LogHandler.enablelogging = LogConfig.EnabledLogging;
             LogHandler.EventLogger = LogConfig.Eventloger;
-            HttpContext httpContext = contextAccessor.HttpContext;
         }
         #endregion
         #region Action Methods

@@ -10,7 +10,7 @@ namespace eServiceAnalytics.Web.Helper
             dd = TimeZoneInfo.ConvertTimeFromUtc(dd, localZone);
 
             int day = dd.Day;
-            if (day > 10 && day < 19) return dd.ToString("d'th' MMM yyyy HH:mm tt"); ;
+            if (day > 10 && day < 19) return dd.ToString("d'th' MMM yyyy HH:mm tt");
             switch (day % 10)
             {
                 case 1:  return dd.ToString("d'st' MMM yyyy HH:mm tt");

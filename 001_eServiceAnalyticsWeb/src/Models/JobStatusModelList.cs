@@ -113,7 +113,7 @@ namespace eServiceAnalytics.Web.Models
             string message = string.Empty;
             if (Env != null && Env != "" && (jobgrp == null || jobgrp.Count < 1) && (servicegrp == null || servicegrp.Count < 1))
             {
-                message += "No Record Found against environment " + environments.Find(c=>c.Selected).Text.ToUpper().ToUpper() +" for All customer.";
+                message += "No Record Found against environment " + environments.Find(c=>c.Selected).Text.ToUpper() +" for All customer.";
             }
             else if (Cust != null && Cust != "" && (jobgrp == null || jobgrp.Count < 1) && (servicegrp == null || servicegrp.Count < 1))
             {
@@ -160,7 +160,7 @@ namespace eServiceAnalytics.Web.Models
         }
         public string timewithmeasure(int minute)
         {
-            double myCheckValue = (double)minute;
+            double myCheckValue = minute;
             string timelap=null;
 
             if (myCheckValue >= 60 && myCheckValue < 1440)
